@@ -1,0 +1,50 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
+
+namespace Image_Post_Processing
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            string path,path2;
+            int width,height,strideWidth;
+            Console.Write("Enter path of the hex file (include .hex extension): ");
+            path=Console.ReadLine();
+            Console.Write("Enter width of image in pixels: ");
+            width = Convert.ToInt32(Console.ReadLine());
+            Console.Write("Enter height of image in pixels: ");
+            height = Convert.ToInt32(Console.ReadLine());
+            Console.Write("Enter path for the processed image file (include .jpeg extension): ");
+            path2 = Console.ReadLine();
+            string[] FileLines = File.ReadAllLines(path);
+            // Three bytes per pixel, so 640x480 needs 921,600 lines. The file must have at least
+            // that many lines, and any extra lines are ignored.
+            int NoOfBytes = width * height * 3;
+            byte[] HexFileByteArray = new byte[NoOfBytes];
+            int NoOfChars;
+            for (int i = 0; i < NoOfBytes; i++)
+            {
+                NoOfChars = FileLines[i].Length;
+                for (int j = 0; j < NoOfChars; j += 2)
+                {
+                    // Each two-character chunk overwrites the same byte, so only the line's last
+                    // chunk is kept.
+                    HexFileByteArray[i] = Convert.ToByte(FileLines[i].Substring(j, Math.Min(2, NoOfChars - j)), 16);
+                }
+            }
+            // Reversing the whole buffer puts the last pixel at the top left and swaps each
+            // triple's first and third bytes, matching the blue-green-red order that
+            // Format24bppRgb keeps in memory.
+            if (BitConverter.IsLittleEndian)
+                Array.Reverse(HexFileByteArray); 
+            Bitmap bmpImage = new Bitmap(width, height, strideWidth = width * 3, PixelFormat.Format24bppRgb,GCHandle.Alloc(HexFileByteArray, GCHandleType.Pinned).AddrOfPinnedObject());
+            bmpImage.Save(path2, ImageFormat.Jpeg);
+            Console.WriteLine("Image Post-Processing Complete. Press enter to Continue... ");
+            Console.ReadLine();
+        }
+    }
+}
