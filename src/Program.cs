@@ -11,7 +11,7 @@ namespace Image_Post_Processing
         static void Main(string[] args)
         {
             string path,path2;
-            int width,height,strideWidth;
+            int width,height;
             Console.Write("Enter path of the hex file (include .hex extension): ");
             path=Console.ReadLine();
             Console.Write("Enter width of image in pixels: ");
@@ -41,7 +41,10 @@ namespace Image_Post_Processing
             // Format24bppRgb keeps in memory.
             if (BitConverter.IsLittleEndian)
                 Array.Reverse(HexFileByteArray); 
-            Bitmap bmpImage = new Bitmap(width, height, strideWidth = width * 3, PixelFormat.Format24bppRgb,GCHandle.Alloc(HexFileByteArray, GCHandleType.Pinned).AddrOfPinnedObject());
+            Bitmap bmpImage = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+            BitmapData bmpData = bmpImage.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+            Marshal.Copy(HexFileByteArray, 0, bmpData.Scan0, NoOfBytes);
+            bmpImage.UnlockBits(bmpData);
             bmpImage.Save(path2, ImageFormat.Jpeg);
             Console.WriteLine("Image Post-Processing Complete. Press enter to Continue... ");
             Console.ReadLine();
