@@ -11,7 +11,7 @@ namespace Image_Post_Processing
         static void Main(string[] args)
         {
             string path,path2;
-            int width,height;
+            int width,height,strideWidth;
             Console.Write("Enter path of the hex file (include .hex extension): ");
             path=Console.ReadLine();
             Console.Write("Enter width of image in pixels: ");
@@ -43,7 +43,10 @@ namespace Image_Post_Processing
                 Array.Reverse(HexFileByteArray); 
             Bitmap bmpImage = new Bitmap(width, height, PixelFormat.Format24bppRgb);
             BitmapData bmpData = bmpImage.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
-            Marshal.Copy(HexFileByteArray, 0, bmpData.Scan0, NoOfBytes);
+            // The file's rows are width * 3 bytes; the bitmap's rows are padded to bmpData.Stride.
+            strideWidth = width * 3;
+            for (int y = 0; y < height; y++)
+                Marshal.Copy(HexFileByteArray, y * strideWidth, bmpData.Scan0 + y * bmpData.Stride, strideWidth);
             bmpImage.UnlockBits(bmpData);
             bmpImage.Save(path2, ImageFormat.Jpeg);
             Console.WriteLine("Image Post-Processing Complete. Press enter to Continue... ");

@@ -15,14 +15,14 @@ namespace Image_Post_Processing.Tests
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(dir);
             string hexPath = Path.Combine(dir, "image.hex"), jpegPath = Path.Combine(dir, "image.jpeg");
-            // 32x32 file: first 16 rows red, last 16 rows green on the left and blue on the right,
-            // then extra lines that must be ignored.
+            // 34x32 file (rows not a multiple of 4 bytes): first 16 rows red, last 16 rows green on the
+            // left 18 pixels and blue on the right, then extra lines that must be ignored.
             var lines = from y in Enumerable.Range(0, 32)
-                        from x in Enumerable.Range(0, 32)
-                        from b in y < 16 ? new[] { "FF", "00", "00" } : x < 16 ? new[] { "00", "FF", "00" } : new[] { "00", "00", "FF" }
+                        from x in Enumerable.Range(0, 34)
+                        from b in y < 16 ? new[] { "FF", "00", "00" } : x < 18 ? new[] { "00", "FF", "00" } : new[] { "00", "00", "FF" }
                         select b;
             File.WriteAllLines(hexPath, lines.Concat(new[] { "FF", "FF", "FF" }));
-            Console.SetIn(new StringReader(hexPath + "\n32\n32\n" + jpegPath + "\n\n"));
+            Console.SetIn(new StringReader(hexPath + "\n34\n32\n" + jpegPath + "\n\n"));
             Console.SetOut(new StringWriter());
 
             Assembly.Load("Image_Post_Processing").EntryPoint.Invoke(null, new object[] { new string[0] });
