@@ -49,6 +49,7 @@ namespace Image_Post_Processing
                 Marshal.Copy(HexFileByteArray, y * strideWidth, bmpData.Scan0 + y * bmpData.Stride, strideWidth);
             bmpImage.UnlockBits(bmpData);
             bmpImage.Save(path2, ImageFormat.Jpeg);
+            bmpImage.Dispose();
             Console.WriteLine("Image Post-Processing Complete. Press enter to Continue... ");
             Console.ReadLine();
         }
