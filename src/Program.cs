@@ -48,8 +48,14 @@ namespace Image_Post_Processing
             for (int y = 0; y < height; y++)
                 Marshal.Copy(HexFileByteArray, y * strideWidth, bmpData.Scan0 + y * bmpData.Stride, strideWidth);
             bmpImage.UnlockBits(bmpData);
-            bmpImage.Save(path2, ImageFormat.Jpeg);
-            bmpImage.Dispose();
+            try
+            {
+                bmpImage.Save(path2, ImageFormat.Jpeg);
+            }
+            finally
+            {
+                bmpImage.Dispose();
+            }
             Console.WriteLine("Image Post-Processing Complete. Press enter to Continue... ");
             Console.ReadLine();
         }
