@@ -10,7 +10,7 @@ namespace Image_Post_Processing
     {
         static void Main(string[] args)
         {
-            string path,path2;
+            string path,jpegPath;
             int width,height,strideWidth;
             Console.Write("Enter path of the hex file (include .hex extension): ");
             path=Console.ReadLine();
@@ -19,7 +19,7 @@ namespace Image_Post_Processing
             Console.Write("Enter height of image in pixels: ");
             height = Convert.ToInt32(Console.ReadLine());
             Console.Write("Enter path for the processed image file (include .jpeg extension): ");
-            path2 = Console.ReadLine();
+            jpegPath = Console.ReadLine();
             string[] FileLines = File.ReadAllLines(path);
             // Three bytes per pixel, so 640x480 needs 921,600 lines. The file must have at least
             // that many lines, and any extra lines are ignored.
@@ -50,7 +50,7 @@ namespace Image_Post_Processing
             bmpImage.UnlockBits(bmpData);
             try
             {
-                bmpImage.Save(path2, ImageFormat.Jpeg);
+                bmpImage.Save(jpegPath, ImageFormat.Jpeg);
             }
             finally
             {
